@@ -6,7 +6,6 @@ using DevExpress.Android.Editors.Dropdown.Utils;
 using DevExpress.Maui.Core.Internal;
 using Microsoft.Maui.Graphics;
 using Microsoft.Maui.Handlers;
-using Java.Interop;
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Platform;
 using Microsoft.Maui.Controls.Compatibility.Platform.Android;
@@ -240,7 +239,7 @@ namespace DevExpress.Maui.Controls.Android.Internal {
 				DropDownContainer.PlacementTarget = null;
 				return;
 			}
-			placementTargetNativeView = nativeView.PlatformView;
+			placementTargetNativeView = (View)nativeView.PlatformView;
 			DropDownContainer.PlacementTarget = placementTargetNativeView;
 		}
 	}

@@ -29,7 +29,7 @@ namespace DevExpress.Maui {
 		}
 		public override void UpdateValue(string property) {
 			base.UpdateValue(property);
-			Wrapper?.UpdateValue(property);
+			Wrapper.UpdateValue(property);
 		}
 	}
 	public static class DXControlsHostBuilderExtensions {

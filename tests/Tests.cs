@@ -224,7 +224,7 @@ public class PopupTests {
 		Assert.Equal(new Offset(14, 16), dropdown.ShadowOffset);
 		var (background, scrim) = (dropdown.BackgroundColor, dropdown.ScrimColor);
 		Application.Current.UserAppTheme = AppTheme.Dark;
-		Assert.NotEqual((background, scrim), (dropdown.BackgroundColor, dropdown.ScrimColor));
+		Assert.True(background != dropdown.BackgroundColor && scrim != dropdown.ScrimColor);
 		popup.BackgroundColor = Colors.Blue;
 		Assert.Equal((int)Color.Argb(255, 0, 0, 255), dropdown.BackgroundColor);
 	}

@@ -1,4 +1,3 @@
-// What a MAUI app on Android does before a page shows a SimpleButton and a DXPopup.
 using System;
 using Android.Views;
 using DevExpress.Maui;

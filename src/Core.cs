@@ -31,9 +31,7 @@ namespace DevExpress.Maui.Core.Internal {
 			application?.RequestedThemeChanged -= OnRequestedThemeChanged;
 			application = null;
 		}
-		/// <summary>
-		/// MAUI's own mapper takes the properties common to all views.
-		/// </summary>
+		// MAUI's own mapper takes the properties common to all views.
 		public virtual void UpdateValue(string property) { }
 		public virtual void UpdateAll() { }
 		public virtual void UpdateTheme() {

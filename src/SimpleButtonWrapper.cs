@@ -16,6 +16,7 @@ namespace DevExpress.Maui.Controls.Android.Internal {
 	internal class SimpleButtonWrapper : DXViewWrapper<SimpleButton, DevExpress.Android.Editors.SimpleButton> {
 		float defaultTextSize;
 		global::Android.Graphics.Typeface defaultTypeface;
+		int iconVersion;
 
 		/// <summary>
 		/// Most setters read the resolved appearance rather than the raw element value, so theme
@@ -28,6 +29,7 @@ namespace DevExpress.Maui.Controls.Android.Internal {
 			Element.PlatformSizeChanged();
 		}
 		void UpdateIcon() {
+			int version = ++iconVersion;
 			// With no icon the icon is cleared here, and the final branch below clears it again;
 			// both paths end with a size change.
 			if(Element.Icon == null) {
@@ -36,9 +38,10 @@ namespace DevExpress.Maui.Controls.Android.Internal {
 			}
 			if(Element.IconVisible && Element.Icon != null) {
 				// The image loads asynchronously; the callback may run after the native view is
-				// disposed, so it checks that Control and its Java handle are still alive.
+				// disposed or updated again, so it checks that Control and its Java handle are still
+				// alive and that no later update began.
 				ImageConverter.SetPlatformImageAsync(Element.Dispatcher, Element.Icon, icon => {
-					if(Control != null && Control.Handle != System.IntPtr.Zero) {
+					if(Control != null && Control.Handle != System.IntPtr.Zero && version == iconVersion) {
 						Control.Icon = icon; 
 						Element.PlatformSizeChanged();
 					}
@@ -52,6 +55,7 @@ namespace DevExpress.Maui.Controls.Android.Internal {
 			Microsoft.Maui.Controls.View newContent = Element.Content;
 			// The MAUI content is hosted in a fresh container every time; null removes the content
 			// view.
+			(Control.ContentView as DXViewContainer)?.Dispose();
 			Control.ContentView = newContent == null ? null : new DXViewContainer(Context, newContent, null, null);
 			Element.PlatformSizeChanged();
 		}

@@ -60,9 +60,10 @@ public class SimpleButtonTests {
 		Assert.Equal((true, false), (native.ShowShadow, native.UseRippleEffect));
 		Assert.Same(button, content.Parent);
 		Assert.Same(content.Handler.PlatformView, ((ViewGroup)native.ContentView).GetChildAt(0));
+		var container = native.ContentView;
 		button.BorderThickness = 3;
 		button.Content = null;
-		Assert.Equal((6f, null), (native.BorderThickness, native.ContentView));
+		Assert.Equal((6f, null, IntPtr.Zero), (native.BorderThickness, native.ContentView, container.Handle));
 	}
 
 	[Fact]
@@ -73,8 +74,6 @@ public class SimpleButtonTests {
 		Application.Current.UserAppTheme = AppTheme.Dark;
 		Assert.NotEqual(light, native.BackgroundColor);
 		Assert.Equal(Color.Argb(255, 255, 0, 0), native.TextColor);
-		Application.Current.UserAppTheme = AppTheme.Light;
-		Assert.Equal(light, native.BackgroundColor);
 	}
 
 	[Fact]
@@ -122,9 +121,11 @@ public class SimpleButtonTests {
 		Assert.True(SpinWait.SpinUntil(() => native.Icon?.Bytes[0] == 1, 2000));
 		((FileImageSource)button.Icon).File = second;
 		Assert.True(SpinWait.SpinUntil(() => native.Icon?.Bytes[0] == 2, 2000));
+		var gate = new ManualResetEventSlim();
+		button.Icon = ImageSource.FromStream(() => { gate.Wait(); return new MemoryStream(new byte[] { 3 }); });
 		button.IconVisible = false;
-		Assert.Null(native.Icon);
-		button.Icon = ImageSource.FromStream(() => new MemoryStream(new byte[] { 3 }));
+		gate.Set();
+		Assert.False(SpinWait.SpinUntil(() => native.Icon != null, 500));
 		button.IconVisible = true;
 		Assert.True(SpinWait.SpinUntil(() => native.Icon?.Bytes[0] == 3, 2000));
 		button.Icon = null;

@@ -5,13 +5,13 @@ using Microsoft.Maui.Platform;
 
 namespace DevExpress.Maui.Controls.Android.Internal {
 	internal static class DXColorExtensions {
-		public static global::Android.Graphics.Color ToAndroidIconColorDX(this Microsoft.Maui.Graphics.Color xfColor) {
-			if(Equals(xfColor, DXColor.Transparent))
+		public static global::Android.Graphics.Color ToAndroidIconColorDX(this Microsoft.Maui.Graphics.Color color) {
+			if(Equals(color, DXColor.Transparent))
 				return global::Android.Graphics.Color.Transparent;
 #pragma warning disable CA1416
 			// Non-transparent colours go through the same conversion as ToAndroidColor; only
 			// DXColor.Transparent is mapped explicitly first.
-			return xfColor.ToPlatform(EmptyColor);
+			return color.ToPlatform(EmptyColor);
 #pragma warning restore CA1416
 		}
 		public static global::Android.Graphics.Color ToAndroidColor(this Microsoft.Maui.Graphics.Color color) {

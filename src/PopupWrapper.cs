@@ -234,12 +234,12 @@ namespace DevExpress.Maui.Controls.Android.Internal {
 			}
 			// A target with no ViewHandler yet has no native view, so placement is cleared instead
 			// of anchoring to a stale view.
-			if(targetElement.Handler is not ViewHandler nativeView) {
+			if(targetElement.Handler is not ViewHandler targetHandler) {
 				placementTargetNativeView = null;
 				DropDownContainer.PlacementTarget = null;
 				return;
 			}
-			placementTargetNativeView = (View)nativeView.PlatformView;
+			placementTargetNativeView = (View)targetHandler.PlatformView;
 			DropDownContainer.PlacementTarget = placementTargetNativeView;
 		}
 	}

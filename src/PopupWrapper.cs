@@ -199,7 +199,7 @@ namespace DevExpress.Maui.Controls.Android.Internal {
 					DropDownContainer.AllowScrim = Element.AllowScrim;
 					break;
 				case nameof(DXPopup.BackgroundColor):
-					DropDownContainer.BackgroundColor = (int)(ActualAppearance).BackgroundColor.ToAndroid();
+					DropDownContainer.BackgroundColor = (int)ActualAppearance.BackgroundColor.ToAndroid();
 					break;
 				case nameof(DXPopup.Margin):
 					DropDownContainer.Margin = Element.Margin.ToRect(Context);
@@ -223,7 +223,7 @@ namespace DevExpress.Maui.Controls.Android.Internal {
 			// Parent is set so the content inherits the popup's binding context and resources.
 			Element.Content.Parent = Element;
 			contentViewContainer = new DXViewContainer(Context, Element.Content, null, null);
-			DropDownContainer.ContentView =  contentViewContainer;
+			DropDownContainer.ContentView = contentViewContainer;
 		}
 		private void UpdatePlacementTarget() {
 			var targetElement = Element.PlacementTarget;

@@ -42,7 +42,7 @@ namespace DevExpress.Maui.Controls.Android.Internal {
 				// alive and that no later update began.
 				ImageConverter.SetPlatformImageAsync(Element.Dispatcher, Element.Icon, icon => {
 					if(Control != null && Control.Handle != System.IntPtr.Zero && version == iconVersion) {
-						Control.Icon = icon; 
+						Control.Icon = icon;
 						Element.PlatformSizeChanged();
 					}
 				}).ConfigureAwait(false);
